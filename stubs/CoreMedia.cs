@@ -1,0 +1,17 @@
+/*
+ * Stands in for iOS's CoreMedia, which only an iOS device has: a time as a value over a timescale.
+ */
+namespace CoreMedia
+{
+    public struct CMTime
+    {
+        public CMTime(long value, int timescale)
+        {
+            Value = value;
+            TimeScale = timescale;
+        }
+
+        public long Value { get; }
+        public int TimeScale { get; }
+    }
+}
