@@ -1,6 +1,5 @@
 /*
- * An ImageSource that carries a video already held in memory, so that VideoRenderer uses its
- * MemoryStream directly instead of reading a stream first.
+ * An ImageSource carrying a video held in memory, which VideoRenderer uses without reading.
  */
 using System.IO;
 using Xamarin.Forms;

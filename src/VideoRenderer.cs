@@ -18,6 +18,8 @@ using AVFoundation;
 using AVKit;
 using CoreMedia;
 
+[assembly: ExportRenderer(typeof(Valsavan.VideoView), typeof(Valsavan.VideoRenderer))]
+
 namespace Valsavan
 {
     public class VideoRenderer : ViewRenderer<VideoView, UIView>
@@ -36,6 +38,9 @@ namespace Valsavan
         /// </summary>
         private AVPlayerViewController _PlayerViewController = new AVPlayerViewController();
         private AVPlayer _Player = new AVPlayer();
+
+        // Kept so that the handler added is the one removed when the element is replaced.
+        private System.ComponentModel.PropertyChangedEventHandler _PropertyChangedHandler;
 
         #endregion
 
@@ -63,7 +68,7 @@ namespace Valsavan
             {
                 var videoView = e.OldElement;
 
-                videoView.PropertyChanged -= null;
+                videoView.PropertyChanged -= _PropertyChangedHandler;
 
                 videoView.SetStartAction(null);
                 videoView.SetPauseAction(null);
@@ -104,7 +109,7 @@ namespace Valsavan
                 // Error instead.
                 videoView.SetStopAction(() => { try { _Player.Pause(); _Player.Seek(new CoreMedia.CMTime(0, 0)); videoView.SetVideoState(VideoStateType.Stopped); } catch { videoView.SetVideoState(VideoStateType.Error); } });
 
-                videoView.PropertyChanged += async (sender, eventArgs) =>
+                _PropertyChangedHandler = async (sender, eventArgs) =>
                 {
                     // Cases match property names as strings; any other property change falls to
                     // default and is ignored.
@@ -136,6 +141,7 @@ namespace Valsavan
                     }
 
                 };
+                videoView.PropertyChanged += _PropertyChangedHandler;
             }
 
         }
@@ -208,6 +214,13 @@ namespace Valsavan
             NSData data = NSData.FromArray(memoryStream.ToArray());
 
             memoryStream.Dispose();
+
+            // A file of its own, whose extension tells AVFoundation the format, becomes the item.
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".mp4");
+            data.Save(path, true);
+            SetPlayerItem(videoView, player, new AVPlayerItem(NSUrl.FromFilename(path)));
+            videoView.SetVideoState(VideoStateType.Prepared);
+            ApplyAutoPlay(videoView, player);
         }
 
         private static void SetPlayerItem(VideoView videoView, AVPlayer player, AVPlayerItem playerItem)

@@ -1,7 +1,6 @@
 /*
- * A Xamarin.Forms view that plays a video. Its bindable settings are copied onto the native
- * player by the platform renderer, which also installs the start, pause and stop actions that
- * Start, Pause and Stop run, and reports the player's VideoState back through SetVideoState.
+ * A Xamarin.Forms view that plays a video: the platform renderer applies its settings, installs
+ * the actions that Start, Pause and Stop run, and reports its VideoState.
  */
 using System;
 using Xamarin.Forms;
@@ -12,14 +11,16 @@ namespace Valsavan
     {
         #region Constants and Data
 
-        public static readonly BindableProperty AutoPlayProperty = BindableProperty.Create(nameof(AutoPlay), typeof(bool), typeof(VideoView), false);
-        public static readonly BindableProperty FullScreenProperty = BindableProperty.Create(nameof(FullScreen), typeof(bool), typeof(VideoView), false);
-        public static readonly BindableProperty LoopPlayProperty = BindableProperty.Create(nameof(LoopPlay), typeof(bool), typeof(VideoView), false);
-        public static readonly BindableProperty MutedProperty = BindableProperty.Create(nameof(Muted), typeof(bool), typeof(VideoView), false);
-        public static readonly BindableProperty ShowControllerProperty = BindableProperty.Create(nameof(ShowController), typeof(bool), typeof(VideoView), true);
-        public static readonly BindableProperty SourceProperty = BindableProperty.Create(nameof(Source), typeof(ImageSource), typeof(VideoView), null);
-        public static readonly BindableProperty VideoSourceProperty = BindableProperty.Create(nameof(VideoSource), typeof(VideoSource), typeof(VideoView), VideoSource.Local);
-        public static readonly BindableProperty VolumeProperty = BindableProperty.Create(nameof(Volume), typeof(double), typeof(VideoView), 1.0);
+        public static readonly BindableProperty AutoPlayProperty = Create(nameof(AutoPlay), false);
+        public static readonly BindableProperty FullScreenProperty = Create(nameof(FullScreen), false);
+        public static readonly BindableProperty LoopPlayProperty = Create(nameof(LoopPlay), false);
+        public static readonly BindableProperty MutedProperty = Create(nameof(Muted), false);
+        public static readonly BindableProperty ShowControllerProperty = Create(nameof(ShowController), true);
+        public static readonly BindableProperty SourceProperty = Create<ImageSource>(nameof(Source), null);
+        public static readonly BindableProperty VideoSourceProperty = Create(nameof(VideoSource), VideoSource.Local);
+        public static readonly BindableProperty VolumeProperty = Create(nameof(Volume), 1.0);
+
+        private static BindableProperty Create<T>(string name, T defaultValue) => BindableProperty.Create(name, typeof(T), typeof(VideoView), defaultValue);
 
         private static readonly BindablePropertyKey VideoStatePropertyKey = BindableProperty.CreateReadOnly(nameof(VideoState), typeof(VideoStateType), typeof(VideoView), VideoStateType.Initialized);
         public static readonly BindableProperty VideoStateProperty = VideoStatePropertyKey.BindableProperty;
@@ -66,9 +67,7 @@ namespace Valsavan
             _StopAction = action;
         }
 
-        /// <summary>
-        /// Start, Pause and Stop run the action the renderer installed; with none, nothing happens.
-        /// </summary>
+        // With no action installed, nothing happens.
         public void Start()
         {
             _StartAction?.Invoke();

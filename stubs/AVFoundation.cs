@@ -1,6 +1,5 @@
 /*
- * Stands in for iOS's AVFoundation, which only an iOS device has: a player that keeps what it is
- * told (item, rate, time, volume) and decodes nothing, and an item made from a file's URL.
+ * Stands in for iOS: AVFoundation's player, which keeps what it is told and decodes nothing.
  */
 using CoreMedia;
 using Foundation;
@@ -9,8 +8,6 @@ namespace AVFoundation
 {
     public enum AVPlayerActionAtItemEnd
     {
-        Advance,
-        Pause,
         None
     }
 
@@ -28,7 +25,7 @@ namespace AVFoundation
 
     public class AVPlayer : NSObject
     {
-        public AVPlayerActionAtItemEnd ActionAtItemEnd { get; set; } = AVPlayerActionAtItemEnd.Pause;
+        public AVPlayerActionAtItemEnd ActionAtItemEnd { get; set; }
         public bool Muted { get; set; }
         public float Volume { get; set; } = 1;
         public float Rate { get; private set; }

@@ -1,6 +1,5 @@
 /*
- * Stands in for iOS's AVKit, which only an iOS device has: a view controller holding a player and
- * whether playback controls are shown.
+ * Stands in for iOS: AVKit's player view controller.
  */
 using AVFoundation;
 using UIKit;

@@ -1,5 +1,5 @@
 /*
- * Stands in for iOS's CoreMedia, which only an iOS device has: a time as a value over a timescale.
+ * Stands in for iOS: CoreMedia's time, a value over a timescale.
  */
 namespace CoreMedia
 {

@@ -1,6 +1,5 @@
 /*
- * Stands in for iOS's Foundation, which only an iOS device has: the members VideoRenderer, its
- * example and tests call, doing their plain work in memory and on the file system.
+ * Stands in for iOS: Foundation's data, URLs, strings and notifications.
  */
 using System;
 using System.Collections.Generic;
@@ -28,11 +27,7 @@ namespace Foundation
 
         public static NSData FromArray(byte[] bytes) => new NSData { _Bytes = bytes };
 
-        public bool Save(string path, bool atomically)
-        {
-            File.WriteAllBytes(path, _Bytes);
-            return true;
-        }
+        public void Save(string path, bool atomically) => File.WriteAllBytes(path, _Bytes);
     }
 
     public class NSUrl : NSObject
@@ -44,8 +39,6 @@ namespace Foundation
 
     public class NSNotification : NSObject
     {
-        public string Name { get; internal set; }
-        public NSObject Object { get; internal set; }
     }
 
     public class NSNotificationCenter : NSObject
@@ -80,7 +73,7 @@ namespace Foundation
         {
             foreach (var observer in _Observers.Where(o => o.Name == name && (o.FromObject == null || o.FromObject == obj)).ToArray())
             {
-                observer.Notify(new NSNotification { Name = name, Object = obj });
+                observer.Notify(new NSNotification());
             }
         }
     }

@@ -1,6 +1,5 @@
 /*
- * Stands in for the Xamarin.Forms iOS platform, which only an iOS device has: a renderer that an
- * element is handed to, and the attribute by which a host finds the renderer for a view.
+ * Stands in for iOS: the Xamarin.Forms iOS platform's renderer, and the attribute that exports it.
  */
 using System;
 using UIKit;
@@ -10,14 +9,14 @@ namespace Xamarin.Forms
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
     public sealed class ExportRendererAttribute : Attribute
     {
-        public ExportRendererAttribute(Type handler, Type target)
+        public ExportRendererAttribute(Type viewType, Type rendererType)
         {
-            HandlerType = handler;
-            TargetType = target;
+            ViewType = viewType;
+            RendererType = rendererType;
         }
 
-        public Type HandlerType { get; }
-        public Type TargetType { get; }
+        public Type ViewType { get; }
+        public Type RendererType { get; }
     }
 }
 
@@ -25,14 +24,8 @@ namespace Xamarin.Forms.Platform.iOS
 {
     public class ElementChangedEventArgs<TElement> : EventArgs where TElement : Element
     {
-        public ElementChangedEventArgs(TElement oldElement, TElement newElement)
-        {
-            OldElement = oldElement;
-            NewElement = newElement;
-        }
-
-        public TElement OldElement { get; }
-        public TElement NewElement { get; }
+        public TElement OldElement { get; internal set; }
+        public TElement NewElement { get; internal set; }
     }
 
     public class ViewRenderer<TView, TNativeView> : UIView where TView : View where TNativeView : UIView
@@ -44,7 +37,7 @@ namespace Xamarin.Forms.Platform.iOS
         {
             var oldElement = Element;
             Element = element;
-            OnElementChanged(new ElementChangedEventArgs<TView>(oldElement, element));
+            OnElementChanged(new ElementChangedEventArgs<TView> { OldElement = oldElement, NewElement = element });
         }
 
         protected virtual void OnElementChanged(ElementChangedEventArgs<TView> e)

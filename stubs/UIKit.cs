@@ -1,6 +1,5 @@
 /*
- * Stands in for iOS's UIKit, which only an iOS device has: a controller owns a view whose
- * NextResponder leads back to it, and nothing is drawn.
+ * Stands in for iOS: UIKit's controller, whose view's NextResponder leads back to it.
  */
 using Foundation;
 
