@@ -27,10 +27,10 @@ namespace Valsavan
         #region Constants and Data
 
         /// <summary>
-        /// Static, so one notification token is shared by every renderer instance; SetPlayerItem
-        /// removes whatever observer it holds before registering another.
+        /// One notification token per renderer; SetPlayerItem removes whatever observer it holds
+        /// before registering another.
         /// </summary>
-        private static NSObject _ObserverToken;
+        private NSObject _ObserverToken;
 
         /// <summary>
         /// These starting instances are replaced in OnElementChanged the first time Control is
@@ -107,7 +107,7 @@ namespace Valsavan
                 });
                 // Stop pauses, seeks to a zero CMTime and reports Stopped; any exception reports
                 // Error instead.
-                videoView.SetStopAction(() => { try { _Player.Pause(); _Player.Seek(new CoreMedia.CMTime(0, 0)); videoView.SetVideoState(VideoStateType.Stopped); } catch { videoView.SetVideoState(VideoStateType.Error); } });
+                videoView.SetStopAction(() => { try { _Player.Pause(); _Player.Seek(new CoreMedia.CMTime(0, 1)); videoView.SetVideoState(VideoStateType.Stopped); } catch { videoView.SetVideoState(VideoStateType.Error); } });
 
                 _PropertyChangedHandler = async (sender, eventArgs) =>
                 {
@@ -186,7 +186,7 @@ namespace Valsavan
             playerViewController.ShowsPlaybackControls = videoView.ShowController;
         }
 
-        private static async Task ApplySource(VideoView videoView, AVPlayer player)
+        private async Task ApplySource(VideoView videoView, AVPlayer player)
         {
             MemoryStream memoryStream;
 
@@ -223,10 +223,10 @@ namespace Valsavan
             ApplyAutoPlay(videoView, player);
         }
 
-        private static void SetPlayerItem(VideoView videoView, AVPlayer player, AVPlayerItem playerItem)
+        private void SetPlayerItem(VideoView videoView, AVPlayer player, AVPlayerItem playerItem)
         {
             // Removing the earlier observer first keeps at most one end-of-item callback
-            // registered through this method across all renderers.
+            // registered through this method per renderer.
             if (_ObserverToken != null)
             {
                 NSNotificationCenter.DefaultCenter.RemoveObserver(_ObserverToken);
@@ -238,7 +238,7 @@ namespace Valsavan
             _ObserverToken = NSNotificationCenter.DefaultCenter.AddObserver(AVPlayerItem.DidPlayToEndTimeNotification, (notification) =>
             {
                 player.Pause();
-                player.Seek(new CMTime(0, 0));
+                player.Seek(new CMTime(0, 1));
                 if (videoView.LoopPlay == true) { videoView.Start();
                 } else { videoView.SetVideoState(VideoStateType.Stopped); }
             }, playerItem);
