@@ -6,7 +6,6 @@
  * Stopped and Error. A property-change handler then reapplies only the setting whose name changed.
  */
 using System;
-using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -107,7 +106,7 @@ namespace Valsavan
                 });
                 // Stop pauses, seeks to a zero CMTime and reports Stopped; any exception reports
                 // Error instead.
-                videoView.SetStopAction(() => { try { _Player.Pause(); _Player.Seek(new CoreMedia.CMTime(0, 1)); videoView.SetVideoState(VideoStateType.Stopped); } catch { videoView.SetVideoState(VideoStateType.Error); } });
+                videoView.SetStopAction(() => { try { _Player.Pause(); _Player.Seek(new CMTime(0, 1)); videoView.SetVideoState(VideoStateType.Stopped); } catch { videoView.SetVideoState(VideoStateType.Error); } });
 
                 _PropertyChangedHandler = async (sender, eventArgs) =>
                 {
